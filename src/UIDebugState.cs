@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class UIDebugState : MonoBehaviour
+{
+	public GameObject[] DebugElements;
+	public float 		TriggerTimer = 5.0f;
+
+	private float		timer;
+	private bool		StartTrigger;
+	private bool		MakeVisible;
+
+	/// <summary>
+	/// Time only counts while held, so releasing at 4.9 s with the default 5 s changes nothing.
+	/// </summary>
+	private void	Update()
+	{
+		if(StartTrigger)
+		{
+			timer += Time.deltaTime;
+			if(timer >= TriggerTimer)
+			{
+				StartTrigger = false;
+				timer = 0;
+				for(int i = 0; i < DebugElements.Length; ++i)
+					DebugElements[i].SetActive(MakeVisible);
+			}
+		}
+	}
+
+	public void OnPress()
+	{
+		StartTrigger	= true;
+		// This flips on every press, even a cancelled one, so a short tap inverts what the next
+		// long hold does.
+		MakeVisible		= !MakeVisible;
+		timer			= 0;
+		Debug.Log("Press");
+	}
+		
+	public void OnRelease()
+	{
+		StartTrigger	= false;
+		timer			= 0;
+		Debug.Log("Release");
+	}
+}
