@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using SkyTrak.Security.Win;
+using DalviRel.Security.Win;
 using Object = UnityEngine.Object;
 
 [Serializable]

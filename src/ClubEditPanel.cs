@@ -1,5 +1,4 @@
 using UnityEngine;
-using SkyTrak.Serialization;
 
 
 public class ClubEditPanel : MonoBehaviour {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SkyTrak.Security.Win;
+using DalviRel.Security.Win;
 
 public class ConnectedStatus : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DalviRel.Security;
 using DalviRel.Security.Win;
+using es2AppLog;
 
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SkyTrak.Security;
+using DalviRel.Security;
 
 public class DeviceEmulatorInspector : MonoSingleton<DeviceEmulatorInspector> {
 

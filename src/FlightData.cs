@@ -1,4 +1,4 @@
-using SkyTrak.Security;
+using DalviRel.Security;
 
 /// <summary>
 /// Keeps the last shot's values for comparison, shared through one lazily created instance.

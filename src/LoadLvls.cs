@@ -1,7 +1,7 @@
 using System.Collections;
-using SkyTrak.Security.Win;
+using DalviRel.Security.Win;
 using UnityEngine;
-using SkyTrak.Security;
+using DalviRel.Security;
 using Security;
 
 /// <summary>
@@ -140,7 +140,7 @@ public class LoadLvls : MonoBehaviour
     {
         // A level loads only when the device is Connected and the license has been checked.
         // Anything else shows the warning.
-        if (((int)ConnectedStatus.Instance.currentState == (int)ConnectedStatus.State.Connected) && SecurityWrapperService.Wrapper.IsLicenseChecked )
+        if (((int)ConnectedStatus.Instance.currentState == (int)ConnectedStatus.BOX_CONNECTION_STATE.CONNECTED) && SecurityWrapperService.Wrapper.IsLicenseChecked )
         {
             // The account is created before the scene changes.
             ApplicationDataManager.instance.CreateSkyTrakAccount();

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SkyTrak.Security;
+using DalviRel.Security;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,4 +1,3 @@
-using DalviRel.ServerCommunications;
 using UnityEngine;
 
 

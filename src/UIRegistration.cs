@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SkyTrak.Security.Win;
+using DalviRel.Security.Win;
 
 /// <summary>
 /// Drives the sign-up, password reset and device-linking screens. screenIterator holds a

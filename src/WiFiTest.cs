@@ -1,6 +1,6 @@
 using UnityEngine;
-using SkyTrak.Security;
-using SkyTrak.Security.Win;
+using DalviRel.Security;
+using DalviRel.Security.Win;
 
 /// <summary>
 /// Test screen that drives the device's Wi-Fi setup through the cached security wrapper.

@@ -1,13 +1,13 @@
 using System;
 using System.Xml.Serialization;
 using UnityEngine;
-using RipeHelperInstance = RipeHelper.RipeHelper;
 using DalviRel.Security;
 
 using DalviRel.Security.Interfaces;
 using DalviRel.Security.Win;
 
 using MibeNia;
+using es2AppLog;
 
 namespace Security
 {
