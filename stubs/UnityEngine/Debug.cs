@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine's Debug (no engine on these machines): log lines go to EngineHost.LogSink or the console.
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Write("", message);
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogError(object message) => Write("Error: ", message);
+
+        static void Write(string prefix, object message)
+        {
+            string line = prefix + (message == null ? "Null" : message.ToString());
+            System.Action<string> sink = EngineHost.LogSink;
+            if (sink != null) sink(line);
+            else System.Console.WriteLine(line);
+        }
+    }
+}

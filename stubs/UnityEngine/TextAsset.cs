@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine's TextAsset (no engine on these machines): the text of a resource file.
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text ?? ""; }
+
+        public string text { get; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+        public override string ToString() => text;
+    }
+}
