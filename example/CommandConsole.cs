@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's command console: one command a line, each acting on the running world the way the
+/// inspector, NGUI or the player would (add, set, call, click, frames, wait, load, show).
+/// </summary>
+public class CommandConsole
+{
+    const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+    readonly Action<string> output;
+
+    public CommandConsole(Action<string> output)
+    {
+        this.output = output;
+    }
+
+    public void Run(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#"))
+            return;
+        string[] words = Split(line);
+        try
+        {
+            switch (words[0])
+            {
+                case "add": Add(words[1], words[2]); break;
+                case "set": Set(words[1], words[2], string.Join(" ", words.Skip(3))); break;
+                case "call": Call(words[1], words[2], words.Skip(3).ToArray()); break;
+                case "click": output("click " + words[1] + ": " + (EngineHost.Click(Find(words[1])) ? "delivered" : "no enabled collider")); break;
+                case "frames": EngineHost.Step(int.Parse(words[1])); output("ran " + words[1] + " frames"); break;
+                case "wait": EngineHost.StepSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); output("waited " + words[1] + " s"); break;
+                case "load": Application.LoadLevel(words[1]); EngineHost.Step(1); output("loaded " + Application.loadedLevelName); break;
+                case "show": output(Show(words.Length > 1 ? Find(words[1]) : null)); break;
+                default: output("unknown command: " + words[0]); break;
+            }
+        }
+        catch (Exception e)
+        {
+            output("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).Message);
+        }
+    }
+
+    /// <summary>
+    /// Words split at spaces; a word in double quotes may hold spaces ("UI Root/Login").
+    /// </summary>
+    static string[] Split(string line)
+    {
+        List<string> words = new List<string>();
+        StringBuilder word = new StringBuilder();
+        bool quoted = false, any = false;
+        foreach (char c in line)
+        {
+            if (c == '"') { quoted = !quoted; any = true; }
+            else if (c == ' ' && !quoted)
+            {
+                if (any) words.Add(word.ToString());
+                word.Clear();
+                any = false;
+            }
+            else { word.Append(c); any = true; }
+        }
+        if (any) words.Add(word.ToString());
+        return words.ToArray();
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = EngineHost.Find(path);
+        if (go == null)
+            throw new ArgumentException("no object " + path);
+        return go;
+    }
+
+    public static Type FindType(string name)
+    {
+        foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+        {
+            Type type = assembly.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name);
+            if (type != null)
+                return type;
+        }
+        throw new ArgumentException("no type " + name);
+    }
+
+    void Add(string path, string typeNames)
+    {
+        Type[] types = typeNames.Split(',').Select(FindType).ToArray();
+        EngineHost.Spawn(path, types);
+        output("added " + path + " with " + typeNames);
+    }
+
+    static Component Component(string path, string typeName)
+    {
+        Type type = FindType(typeName);
+        Component component = Find(path).GetComponent(type);
+        if (component == null)
+            throw new ArgumentException(path + " has no " + typeName);
+        return component;
+    }
+
+    void Set(string path, string memberPath, string value)
+    {
+        string[] parts = memberPath.Split('.');
+        object target = Component(path, parts[0]);
+        for (int i = 1; i < parts.Length - 1; i++)
+            target = GetMember(target, parts[i]);
+        string last = parts[parts.Length - 1];
+        Type type = target.GetType();
+        FieldInfo field = FindField(type, last);
+        if (field != null)
+            field.SetValue(target, Convert(value, field.FieldType));
+        else
+        {
+            PropertyInfo property = FindProperty(type, last);
+            if (property == null)
+                throw new ArgumentException(type.Name + " has no " + last);
+            property.SetValue(target, Convert(value, property.PropertyType));
+        }
+        output("set " + path + " " + memberPath + " = " + value);
+    }
+
+    void Call(string path, string typeAndMethod, string[] args)
+    {
+        int dot = typeAndMethod.LastIndexOf('.');
+        Component target = Component(path, typeAndMethod.Substring(0, dot));
+        string name = typeAndMethod.Substring(dot + 1);
+        MethodInfo method = null;
+        for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)
+            method = t.GetMethods(Members | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+        if (method == null)
+            throw new ArgumentException(typeAndMethod + " with " + args.Length + " arguments not found");
+        ParameterInfo[] parameters = method.GetParameters();
+        object[] values = new object[args.Length];
+        for (int i = 0; i < args.Length; i++)
+            values[i] = Convert(args[i], parameters[i].ParameterType);
+        object result = method.Invoke(method.IsStatic ? null : target, values);
+        output("called " + typeAndMethod + (method.ReturnType == typeof(void) ? "" : " -> " + result));
+    }
+
+    static FieldInfo FindField(Type type, string name)
+    {
+        for (; type != null; type = type.BaseType)
+        {
+            FieldInfo field = type.GetField(name, Members | BindingFlags.DeclaredOnly);
+            if (field != null)
+                return field;
+        }
+        return null;
+    }
+
+    static PropertyInfo FindProperty(Type type, string name)
+    {
+        for (; type != null; type = type.BaseType)
+        {
+            PropertyInfo property = type.GetProperty(name, Members | BindingFlags.DeclaredOnly);
+            if (property != null)
+                return property;
+        }
+        return null;
+    }
+
+    static object GetMember(object target, string name)
+    {
+        FieldInfo field = FindField(target.GetType(), name);
+        if (field != null)
+            return field.GetValue(target);
+        PropertyInfo property = FindProperty(target.GetType(), name);
+        if (property == null)
+            throw new ArgumentException(target.GetType().Name + " has no " + name);
+        return property.GetValue(target);
+    }
+
+    static object Convert(string value, Type type)
+    {
+        if (value.StartsWith("@"))
+        {
+            GameObject go = Find(value.Substring(1));
+            if (type == typeof(GameObject))
+                return go;
+            return go.GetComponent(type) ?? throw new ArgumentException(value + " has no " + type.Name);
+        }
+        if (type == typeof(string))
+            return value;
+        if (type.IsEnum)
+            return Enum.Parse(type, value, true);
+        return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// Active objects (all of them, or those under one object) with what a player would read on them.
+    /// </summary>
+    public static string Show(GameObject under)
+    {
+        StringBuilder text = new StringBuilder();
+        foreach (GameObject go in EngineHost.SceneObjects())
+        {
+            if (!go.activeInHierarchy || (under != null && !IsUnder(go.transform, under.transform)))
+                continue;
+            int depth = 0;
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+                depth++;
+            text.Append(new string(' ', depth * 2)).Append(go.name);
+            UILabel label = go.GetComponent<UILabel>();
+            if (label != null && label.text.Length > 0)
+                text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+            UIInput input = go.GetComponent<UIInput>();
+            if (input != null)
+                text.Append(" [input: ").Append(input.value).Append(']');
+            UIToggle toggle = go.GetComponent<UIToggle>();
+            if (toggle != null)
+                text.Append(toggle.value ? " [on]" : " [off]");
+            UIPopupList popup = go.GetComponent<UIPopupList>();
+            if (popup != null)
+                text.Append(" [popup: ").Append(popup.value).Append(']');
+            text.Append('\n');
+        }
+        return text.ToString().TrimEnd('\n');
+    }
+
+    static bool IsUnder(Transform t, Transform root)
+    {
+        for (; t != null; t = t.parent)
+            if (t == root)
+                return true;
+        return false;
+    }
+}

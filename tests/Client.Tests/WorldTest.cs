@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test gets a fresh engine world and its own data folder.
+/// </summary>
+public abstract class WorldTest : IDisposable
+{
+    protected readonly string DataDir;
+
+    protected WorldTest()
+    {
+        DataDir = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataDir);
+        EngineHost.NewWorld(DataDir);
+    }
+
+    public virtual void Dispose()
+    {
+        EngineHost.NewWorld(DataDir);
+        try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+}
