@@ -97,23 +97,32 @@ public class CommandConsole
         output("added " + path + " with " + typeNames);
     }
 
-    static Component Component(string path, string typeName)
+    /// <summary>
+    /// The component of that type on the object, the object itself for "GameObject", or null for
+    /// the static members of a type when the path is "-".
+    /// </summary>
+    static object Target(string path, string typeName, out Type type)
     {
-        Type type = FindType(typeName);
-        Component component = Find(path).GetComponent(type);
-        if (component == null)
-            throw new ArgumentException(path + " has no " + typeName);
-        return component;
+        type = typeName == "GameObject" ? typeof(GameObject) : FindType(typeName);
+        if (path == "-")
+            return null;
+        GameObject go = Find(path);
+        if (type == typeof(GameObject))
+            return go;
+        return go.GetComponent(type) ?? throw new ArgumentException(path + " has no " + typeName);
     }
 
     void Set(string path, string memberPath, string value)
     {
         string[] parts = memberPath.Split('.');
-        object target = Component(path, parts[0]);
+        object target = Target(path, parts[0], out Type type);
         for (int i = 1; i < parts.Length - 1; i++)
-            target = GetMember(target, parts[i]);
+        {
+            target = GetMember(target, type, parts[i]);
+            type = target.GetType();
+        }
         string last = parts[parts.Length - 1];
-        Type type = target.GetType();
+        type = target?.GetType() ?? type;
         FieldInfo field = FindField(type, last);
         if (field != null)
             field.SetValue(target, Convert(value, field.FieldType));
@@ -130,11 +139,16 @@ public class CommandConsole
     void Call(string path, string typeAndMethod, string[] args)
     {
         int dot = typeAndMethod.LastIndexOf('.');
-        Component target = Component(path, typeAndMethod.Substring(0, dot));
+        object target = Target(path, typeAndMethod.Substring(0, dot), out Type type);
         string name = typeAndMethod.Substring(dot + 1);
         MethodInfo method = null;
-        for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)
+        for (Type t = target?.GetType() ?? type; t != null && method == null; t = t.BaseType)
             method = t.GetMethods(Members | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+        if (method == null && args.Length == 0)
+        {
+            output(typeAndMethod + " = " + GetMember(target, type, name));
+            return;
+        }
         if (method == null)
             throw new ArgumentException(typeAndMethod + " with " + args.Length + " arguments not found");
         ParameterInfo[] parameters = method.GetParameters();
@@ -167,19 +181,28 @@ public class CommandConsole
         return null;
     }
 
-    static object GetMember(object target, string name)
+    static object GetMember(object target, Type type, string name)
     {
-        FieldInfo field = FindField(target.GetType(), name);
+        type = target?.GetType() ?? type;
+        FieldInfo field = FindField(type, name);
         if (field != null)
             return field.GetValue(target);
-        PropertyInfo property = FindProperty(target.GetType(), name);
+        PropertyInfo property = FindProperty(type, name);
         if (property == null)
-            throw new ArgumentException(target.GetType().Name + " has no " + name);
+            throw new ArgumentException(type.Name + " has no " + name);
         return property.GetValue(target);
     }
 
     static object Convert(string value, Type type)
     {
+        if (type.IsArray)
+        {
+            string[] items = value.Split(',', StringSplitOptions.RemoveEmptyEntries);
+            Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+            for (int i = 0; i < items.Length; i++)
+                array.SetValue(Convert(items[i], type.GetElementType()), i);
+            return array;
+        }
         if (value.StartsWith("@"))
         {
             GameObject go = Find(value.Substring(1));
@@ -200,6 +223,8 @@ public class CommandConsole
     public static string Show(GameObject under)
     {
         StringBuilder text = new StringBuilder();
+        if (under != null && !under.activeInHierarchy)
+            return under.name + " (inactive)";
         foreach (GameObject go in EngineHost.SceneObjects())
         {
             if (!go.activeInHierarchy || (under != null && !IsUnder(go.transform, under.transform)))
