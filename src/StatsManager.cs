@@ -112,19 +112,19 @@ public class StatsManager : MonoBehaviour
     void SetActivityValuesToScreenByWeek()
     {
         DataSummary _practice = AggregatedData.QueryDBActivityReportByActivity(1);
-        // Integer division by 360 truncates, so 1080 becomes "3" and 359 becomes "0". The result
+        // Integer division by 3600 truncates, so 10800 becomes "3" and 3599 becomes "0". The result
         // is passed with wholeHours true so it is not divided again.
-        _practice.time = (int.Parse(_practice.time) / 360).ToString();
+        _practice.time = (int.Parse(_practice.time) / 3600).ToString();
         SetToggleLabel(_practice, practiceLabel, true);
 
         DataSummary _challenge = AggregatedData.QueryDBActivityReportByActivity(2);
-        _challenge.time = (int.Parse(_challenge.time) / 360).ToString();
+        _challenge.time = (int.Parse(_challenge.time) / 3600).ToString();
         SetToggleLabel(_challenge, challengeLabels, true);
 
         DataSummary _overall = new DataSummary();
 
-        // Overall sums the already truncated values, so it can fall below the truncated total: 700
-        // and 700 give 1 + 1 = 2, while 1400 / 360 is 3.
+        // Overall sums the already truncated values, so it can fall below the truncated total: 7000
+        // and 7000 give 1 + 1 = 2, while 14000 / 3600 is 3.
         _overall.time = (int.Parse(_practice.time) + int.Parse(_challenge.time)).ToString();
         _overall.theCount = (int.Parse(_practice.theCount) + int.Parse(_challenge.theCount)).ToString();
         SetToggleLabel(_overall, overallLabels, true);
@@ -297,7 +297,7 @@ public class StatsManager : MonoBehaviour
             else
             {
                 // Columns before week 1 belong to the previous month and count down from its last
-                // week. With this week 2 and a five-week previous month, labels read right to left
+                // whole week. With this week 2 and that week being 5, labels read right to left
                 // WEEK 2, WEEK 1, WEEK 5, WEEK 4, WEEK 3.
                 GameObject clone = Instantiate(xAxisLabel) as GameObject;
                 clone.transform.parent = spawnParent;
@@ -450,8 +450,8 @@ public class StatsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Number of calendar rows in the previous month, taken as the row of its last day. January
-    /// wraps to December of the previous year.
+    /// Row in the previous month of its last Saturday, the last week wholly before this month's
+    /// week 1. January wraps to December of the previous year.
     /// </summary>
     private int GetWeeksInMonth()
     {
@@ -460,7 +460,7 @@ public class StatsManager : MonoBehaviour
 
         int daysInMonth = DateTime.DaysInMonth(year, previousMonth);
         DateTime lastOfMonth = new DateTime(year, previousMonth, daysInMonth);
-        return GetWeekNumber(lastOfMonth);
+        return GetWeekNumber(lastOfMonth.AddDays(-(((int)lastOfMonth.DayOfWeek + 1) % 7)));
     }
 
     /// <summary>
