@@ -230,6 +230,7 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            WWW.AwaitInFlight();
             Time.frameCount++;
             Time.time = (float)(Time.frameCount * (double)EngineHost.FrameTime);
             Dispatch("FixedUpdate");

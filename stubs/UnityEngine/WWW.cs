@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's WWW (no engine on these machines): real HTTP through a shared HttpClient,
-// started at once on a worker thread; isDone turns true when the response (or the failure) is in.
+// started at once on a worker thread; isDone turns true when the response (or the failure) is in. Each frame
+// first waits (up to 10 s) for the requests already in flight, so an answer arrives on the next frame and runs repeat.
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
@@ -10,6 +11,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient();
+        static readonly List<Task> inFlight = new List<Task>();
 
         byte[] body = new byte[0];
         string failure;
@@ -21,7 +23,15 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Task.Run(() => Fetch(postData, headers));
+            Task task = Task.Run(() => Fetch(postData, headers));
+            lock (inFlight) inFlight.Add(task);
+        }
+
+        internal static void AwaitInFlight()
+        {
+            Task[] tasks;
+            lock (inFlight) { tasks = inFlight.ToArray(); inFlight.Clear(); }
+            Task.WaitAll(tasks, System.TimeSpan.FromSeconds(10));
         }
 
         public string url { get; }
