@@ -629,7 +629,7 @@ public class UIRegistration : MonoBehaviour
             rtVal = true;
         }
         // _CurrentCountryValue is set only by CountryValueChange and starts empty.
-        if (_CurrentCountryValue == "United States")
+        if (_CurrentCountryValue == "United States of America")
         {
             if (Zip.value.Trim() == string.Empty)
             {

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Finds scene objects by name, inactive ones included (GameObject.Find sees active ones only).
+/// </summary>
+public class CManagerTrackedGameObjects
+{
+    private static readonly CManagerTrackedGameObjects _instance = new CManagerTrackedGameObjects();
+
+    public static CManagerTrackedGameObjects instance
+    {
+        get { return _instance; }
+    }
+
+    /// <summary>
+    /// The first live scene object with that name, or null.
+    /// </summary>
+    public GameObject FindGameObject(string name)
+    {
+        foreach (GameObject go in EngineHost.SceneObjects())
+        {
+            if (go != null && go.name == name)
+            {
+                return go;
+            }
+        }
+        Debug.LogWarning("Tracked object not found: " + name);
+        return null;
+    }
+}
