@@ -161,6 +161,18 @@ public class UIData : MonoSingleton<UIData>
             mMainInformationWindowData.Ui.Root = mainInformationWindow;
             // The button is new on each build, so += attaches exactly one handler per window.
             UIEventListener.Get(mMainInformationWindowData.Ui.ActionButton.gameObject).onClick += mMainInformationWindowData.onClick;
+
+            // The licence and MMS checks show and close their notices here. The data object
+            // outlives scene loads, so -= before += keeps one handler.
+            Security.SecurityWrapperService service = Security.SecurityWrapperService.Instance;
+            if (service != null)
+            {
+                service.OnMMSDataStartCheck = mMainInformationWindowData.OnMMSDataStartCheck;
+                service.OnMMSDataReady = mMainInformationWindowData.OnMMSDataReady;
+                service.OnLicenseStartCheck = mMainInformationWindowData.OnLicenseStartCheck;
+                service.OnLicenseCheckCompleted -= mMainInformationWindowData.OnLicenseCheckCompleted;
+                service.OnLicenseCheckCompleted += mMainInformationWindowData.OnLicenseCheckCompleted;
+            }
         }
     }
 

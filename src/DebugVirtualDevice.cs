@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// The development stand-in for a box: active while the emulator inspector emulates a device, and
+/// the source of serials when the real box has none.
+/// </summary>
+public class DebugVirtualDevice
+{
+    static DebugVirtualDevice _instance;
+
+    public static DebugVirtualDevice instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new DebugVirtualDevice();
+            }
+            return _instance;
+        }
+    }
+
+    public bool isActive
+    {
+        get { return MonoSingleton<DeviceEmulatorInspector>.Singleton.UseDeviceEmulation; }
+    }
+
+    /// <summary>
+    /// A made-up serial: "VD" and ten random digits.
+    /// </summary>
+    public string GetRandomESN()
+    {
+        string esn = "VD";
+        for (int i = 0; i < 10; i++)
+        {
+            esn += ((int)Random.Range(0f, 9.99f)).ToString();
+        }
+        return esn;
+    }
+}
