@@ -40,8 +40,14 @@ public static class MainScene
         Replace(screens, "connectionScreensObject", connection.GetComponent<ConnectionScreensNew>());
         foreach (GameObject screen in new[] { screens.ForgotPassword_1, screens.ForgotPassword_2, screens.Registration_1,
             screens.Registration_2, screens.Registration_3, screens.Registration_4, screens.Registration_5,
-            screens.ResetPassword_1, screens.ResetPassword_2, screens.NoConnectionScreen })
+            screens.ResetPassword_1, screens.ResetPassword_2, screens.NoConnectionScreen, screens.FNameError,
+            screens.LNameError, screens.EmailError, screens.Address1Error, screens.CityError, screens.CountryError,
+            screens.StateError, screens.ZipError, screens.UsernameEmailError, screens.PasswordRetypeError1,
+            screens.PasswordRetypeError2, screens.TOSError, screens.ResetPasswordError, screens.Loader, screens.CheckMark })
             screen.SetActive(false);
+        screens.handnessToggleObjects = new GameObject[8];
+        for (int i = 0; i < 8; i++)
+            screens.handnessToggleObjects[i] = EngineHost.Spawn("UI Root/Registration/Hand" + i);
 
         connection.SetActive(false);
         GameObject root = EngineHost.Spawn("MainUnity_RootScript", typeof(MainUnity_RootScript));
