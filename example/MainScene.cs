@@ -21,6 +21,7 @@ public static class MainScene
         EngineHost.Spawn("SecurityWrapperService", typeof(Security.SecurityWrapperService));
         Component uiData = EngineHost.Spawn("UIData", typeof(UIData)).GetComponent<UIData>();
         Set(uiData, "enableDebugPanel", true);
+        DropWindowPlaceholders(uiData);
         GameObject debug = EngineHost.Spawn("UserAuthenticationDebugManager", CommandConsole.FindType("UserAuthenticationDebugManager"));
         Set(debug.GetComponent(CommandConsole.FindType("UserAuthenticationDebugManager")), "DoNotUseWebAuthentication", false);
         EngineHost.Spawn("InternetReachabilityVerifier", typeof(InternetReachabilityVerifier));
@@ -70,6 +71,22 @@ public static class MainScene
             }
         }
         throw new ArgumentException(target.GetType().Name + " has no field " + field);
+    }
+
+    /// <summary>
+    /// UIData builds its windows from the prefabs, so the spawn's placeholder windows go.
+    /// </summary>
+    static void DropWindowPlaceholders(Component uiData)
+    {
+        foreach (FieldInfo data in typeof(UIData).GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+        {
+            FieldInfo ui = data.FieldType.GetField("Ui");
+            if (ui != null)
+                ui.SetValue(data.GetValue(uiData), null);
+        }
+        Set(uiData, "UiRoot", null);
+        while (uiData.transform.childCount > 0)
+            UnityEngine.Object.DestroyImmediate(uiData.transform.GetChild(0).gameObject);
     }
 
     /// <summary>

@@ -13,11 +13,11 @@ public class CManagerTrackedGameObjects
     }
 
     /// <summary>
-    /// The first live scene object with that name, or null.
+    /// The first live object with that name, or null; scene objects are listed before assets.
     /// </summary>
     public GameObject FindGameObject(string name)
     {
-        foreach (GameObject go in EngineHost.SceneObjects())
+        foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
         {
             if (go != null && go.name == name)
             {

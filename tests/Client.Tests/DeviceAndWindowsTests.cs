@@ -22,8 +22,6 @@ public class DeviceAndWindowsTests : WorldTest
     {
         EngineHost.LogSink = log.Add;
         EngineHost.DefaultSceneLoader = name => EngineHost.Spawn("UI Root", typeof(UIRoot));
-        // MenuManager's stack is static and a fresh world sends no OnDestroy: start it empty.
-        ((System.Collections.IList)typeof(MenuManager).GetField("activeMenus", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     public override void Dispose()

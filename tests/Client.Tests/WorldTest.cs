@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +18,8 @@ public abstract class WorldTest : IDisposable
         DataDir = Path.Combine(Path.GetTempPath(), "client-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataDir);
         EngineHost.NewWorld(DataDir);
+        // The menu stack is static and would outlive the world it was built in.
+        ((IList)typeof(MenuManager).GetField("activeMenus", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     public virtual void Dispose()
