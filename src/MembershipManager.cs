@@ -21,20 +21,9 @@ public static class MembershipManager
         mWrapper = SecurityWrapper.Instance;
         mRecord = mWrapper == null ? null : mWrapper.CurrentDeviceMMSData;
 
-        if (OnMMSUpdated == null)
+        if (OnMMSUpdated != null)
         {
-            return;
-        }
-        foreach (Action handler in OnMMSUpdated.GetInvocationList())
-        {
-            // A listener whose object is gone without OnDestroy is dropped instead of called.
-            UnityEngine.Object owner = handler.Target as UnityEngine.Object;
-            if (handler.Target is UnityEngine.Object && owner == null)
-            {
-                OnMMSUpdated -= handler;
-                continue;
-            }
-            handler();
+            OnMMSUpdated();
         }
     }
 

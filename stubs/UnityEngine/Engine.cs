@@ -30,19 +30,13 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (GameObject g in roots) MarkDestroyed(g);
+            // As when the app quits: every object gets OnDisable and OnDestroy.
+            foreach (GameObject g in roots.ToArray()) Kill(g);
             roots.Clear(); behaviours.Clear(); startQueue.Clear(); coroutines.Clear(); toDestroy.Clear(); pending.Clear();
             scenes.Clear();
             sceneNames.RemoveRange(1, sceneNames.Count - 1);
             levelToLoad = null;
             buildingAssets = suspended = 0;
-        }
-
-        static void MarkDestroyed(GameObject g)
-        {
-            g.destroyed = true;
-            foreach (Component c in g.components) c.destroyed = true;
-            foreach (Transform t in g.transform.children) MarkDestroyed(t.go);
         }
 
         internal static int SceneIndex(string name)
