@@ -138,9 +138,14 @@ public class CommandConsole
 
     void Call(string path, string typeAndMethod, string[] args)
     {
-        int dot = typeAndMethod.LastIndexOf('.');
-        object target = Target(path, typeAndMethod.Substring(0, dot), out Type type);
-        string name = typeAndMethod.Substring(dot + 1);
+        string[] parts = typeAndMethod.Split('.');
+        object target = Target(path, parts[0], out Type type);
+        for (int i = 1; i < parts.Length - 1; i++)
+        {
+            target = GetMember(target, type, parts[i]);
+            type = target.GetType();
+        }
+        string name = parts[parts.Length - 1];
         MethodInfo method = null;
         for (Type t = target?.GetType() ?? type; t != null && method == null; t = t.BaseType)
             method = t.GetMethods(Members | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);

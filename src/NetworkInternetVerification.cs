@@ -38,6 +38,14 @@ public class NetworkInternetVerification : MonoBehaviour
     private float nextCheckTime;
 
     /// <summary>
+    /// The first ping goes out as soon as the object exists (LoginManager creates it in Awake).
+    /// </summary>
+    void Start()
+    {
+        VerifyInternetAvailability();
+    }
+
+    /// <summary>
     /// Returns the cached state at once; starts a new ping when the last one is old enough.
     /// </summary>
     public NET_STATES VerifyInternetAvailability()
