@@ -103,7 +103,7 @@ public class CommandConsole
     /// </summary>
     static object Target(string path, string typeName, out Type type)
     {
-        type = typeName == "GameObject" ? typeof(GameObject) : FindType(typeName);
+        type = typeName == "GameObject" ? typeof(GameObject) : Guard(FindType(typeName));
         if (path == "-")
             return null;
         GameObject go = Find(path);
@@ -119,10 +119,10 @@ public class CommandConsole
         for (int i = 1; i < parts.Length - 1; i++)
         {
             target = GetMember(target, type, parts[i]);
-            type = target.GetType();
+            type = Guard(target.GetType());
         }
         string last = parts[parts.Length - 1];
-        type = target?.GetType() ?? type;
+        type = Guard(target?.GetType() ?? type);
         FieldInfo field = FindField(type, last);
         if (field != null)
             field.SetValue(target, Convert(value, field.FieldType));
@@ -143,12 +143,12 @@ public class CommandConsole
         for (int i = 1; i < parts.Length - 1; i++)
         {
             target = GetMember(target, type, parts[i]);
-            type = target.GetType();
+            type = Guard(target.GetType());
         }
         string name = parts[parts.Length - 1];
         MethodInfo method = null;
         for (Type t = target?.GetType() ?? type; t != null && method == null; t = t.BaseType)
-            method = t.GetMethods(Members | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+            method = t.GetMethods(Members | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length && (m.IsPublic || !m.IsStatic));
         if (method == null && args.Length == 0)
         {
             output(typeAndMethod + " = " + GetMember(target, type, name));
@@ -164,12 +164,23 @@ public class CommandConsole
         output("called " + typeAndMethod + (method.ReturnType == typeof(void) ? "" : " -> " + result));
     }
 
+    /// <summary>
+    /// Like the inspector, the console reaches no hidden static state, and the membership record is
+    /// the MMS server's alone: only a test's own call hands it another.
+    /// </summary>
+    static Type Guard(Type type)
+    {
+        if (type == typeof(DalviRel.Security.MMSData) || type == typeof(DalviRel.Security.MmsServer))
+            throw new ArgumentException("the membership record is the MMS server's");
+        return type;
+    }
+
     static FieldInfo FindField(Type type, string name)
     {
         for (; type != null; type = type.BaseType)
         {
             FieldInfo field = type.GetField(name, Members | BindingFlags.DeclaredOnly);
-            if (field != null)
+            if (field != null && (field.IsPublic || !field.IsStatic))
                 return field;
         }
         return null;
@@ -180,7 +191,7 @@ public class CommandConsole
         for (; type != null; type = type.BaseType)
         {
             PropertyInfo property = type.GetProperty(name, Members | BindingFlags.DeclaredOnly);
-            if (property != null)
+            if (property != null && (property.GetMethod == null || property.GetMethod.IsPublic || !property.GetMethod.IsStatic))
                 return property;
         }
         return null;
@@ -200,13 +211,19 @@ public class CommandConsole
 
     static object Convert(string value, Type type)
     {
-        if (type.IsArray)
+        Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericArguments().Length == 1 ? type.GetGenericArguments()[0] : null;
+        if (element != null && type.IsAssignableFrom(element.MakeArrayType()))
         {
             string[] items = value.Split(',', StringSplitOptions.RemoveEmptyEntries);
-            Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+            Array array = Array.CreateInstance(element, items.Length);
             for (int i = 0; i < items.Length; i++)
-                array.SetValue(Convert(items[i], type.GetElementType()), i);
+                array.SetValue(Convert(items[i], element), i);
             return array;
+        }
+        if (type == typeof(Vector3))
+        {
+            float[] xyz = value.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(xyz[0], xyz[1], xyz[2]);
         }
         if (value.StartsWith("@"))
         {

@@ -34,7 +34,12 @@ public static class MainScene
         Replace(reset, "Username", loginManager.userNameField);
         Replace(reset, "Password", loginManager.passwordField);
         GameObject mainUi = EngineHost.Spawn("UI Root/Main_UI", typeof(MainMenu), typeof(LoadLvls));
-        Replace(mainUi.GetComponent<MainMenu>(), "connectionScreens", connection.GetComponent<ConnectionScreensNew>());
+        MainMenu menu = mainUi.GetComponent<MainMenu>();
+        Replace(menu, "connectionScreens", connection.GetComponent<ConnectionScreensNew>());
+        // Each menu button tints its "Image" child when greyed out.
+        foreach (ButtonSwitchColor button in new[] { menu.buttonPractice, menu.buttonChallenges, menu.buttonChallengeLongDrive,
+            menu.buttonChallengeTargetPractice, menu.buttonChallengeClosestToPin, menu.buttonProfile })
+            EngineHost.Spawn("UI Root/Main_UI/" + button.name + "/Image", typeof(UISprite));
 
         GameObject registration = EngineHost.Spawn("UI Root/Registration", typeof(UIRegistration));
         UIRegistration screens = registration.GetComponent<UIRegistration>();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -20,7 +21,7 @@ namespace es2AppLog
         /// </summary>
         public static void Log(string msg, bool echo = false, bool stamp = false)
         {
-            string line = stamp ? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ") + msg : msg;
+            string line = stamp ? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ", CultureInfo.InvariantCulture) + msg : msg;
             if (echo)
             {
                 Debug.Log(line);

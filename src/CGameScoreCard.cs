@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,7 +5,7 @@ using System.Linq;
 /// Holds each player's score for the current challenge and ranks the players by it: inches
 /// (closest to pin) rank lowest first, yards and points highest first.
 /// </summary>
-public class CGameScoreCard : MonoBehaviour
+public class CGameScoreCard : MonoSingleton<CGameScoreCard>
 {
     public enum POINTS_TYPE
     {
@@ -15,28 +14,15 @@ public class CGameScoreCard : MonoBehaviour
         INCHES
     }
 
-    private static CGameScoreCard _instance = null;
     public static CGameScoreCard instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                new GameObject("CGameScoreCard").AddComponent<CGameScoreCard>();
-            }
-            return _instance;
-        }
+        get { return Singleton; }
     }
 
     public POINTS_TYPE pointsType = POINTS_TYPE.YARDS;
 
     private List<string> players = new List<string>();
     private List<int> scores = new List<int>();
-
-    void Awake()
-    {
-        _instance = this;
-    }
 
     public void SetPlayerScore(string playerName, int score)
     {

@@ -33,7 +33,7 @@ public class DebugVirtualDevice
         string esn = "VD";
         for (int i = 0; i < 10; i++)
         {
-            esn += ((int)Random.Range(0f, 9.99f)).ToString();
+            esn += Random.Range(0, 10).ToString();
         }
         return esn;
     }

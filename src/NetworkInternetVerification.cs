@@ -38,9 +38,10 @@ public class NetworkInternetVerification : MonoBehaviour
     private float nextCheckTime;
 
     /// <summary>
-    /// The first ping goes out as soon as the object exists (LoginManager creates it in Awake).
+    /// Pings as soon as the object exists (LoginManager creates it in Awake), then every
+    /// RecheckSeconds, so the cached state follows the network even when nobody asks.
     /// </summary>
-    void Start()
+    void Update()
     {
         VerifyInternetAvailability();
     }

@@ -1,9 +1,7 @@
-using UnityEngine;
-
 /// <summary>
 /// Holds how many shot tracers the range shows.
 /// </summary>
-public class TracerManager : MonoBehaviour
+public class TracerManager : MonoSingleton<TracerManager>
 {
     public enum TRACER_AMOUNT
     {
@@ -13,25 +11,12 @@ public class TracerManager : MonoBehaviour
         FIFTY
     }
 
-    private static TracerManager _instance = null;
     public static TracerManager instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                new GameObject("TracerManager").AddComponent<TracerManager>();
-            }
-            return _instance;
-        }
+        get { return Singleton; }
     }
 
     public TRACER_AMOUNT tracerAmount = TRACER_AMOUNT.FIFTY;
-
-    void Awake()
-    {
-        _instance = this;
-    }
 
     public void ChangeTracerDisplay(TRACER_AMOUNT amount)
     {

@@ -1,21 +1,11 @@
-using UnityEngine;
-
 /// <summary>
 /// Holds the weather the ball-flight model is given.
 /// </summary>
-public class WeatherManager : MonoBehaviour
+public class WeatherManager : MonoSingleton<WeatherManager>
 {
-    private static WeatherManager _instance = null;
     public static WeatherManager instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                new GameObject("WeatherManager").AddComponent<WeatherManager>();
-            }
-            return _instance;
-        }
+        get { return Singleton; }
     }
 
     public string windSpeed = "0";
@@ -23,11 +13,6 @@ public class WeatherManager : MonoBehaviour
     public string humidity = "50%";
     public float altitude = 500;
     public float temperature;
-
-    void Awake()
-    {
-        _instance = this;
-    }
 
     public void SetWindSpeed(string speed)
     {

@@ -7,12 +7,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
 
-        static void Write(string prefix, object message)
-        {
-            string line = prefix + (message == null ? "Null" : message.ToString());
-            System.Action<string> sink = EngineHost.LogSink;
-            if (sink != null) sink(line);
-            else System.Console.WriteLine(line);
-        }
+        static void Write(string prefix, object message) => Engine.Log(prefix + (message == null ? "Null" : message.ToString()));
     }
 }

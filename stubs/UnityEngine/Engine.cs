@@ -231,13 +231,19 @@ namespace UnityEngine
             Dispatch("Update");
             foreach (Coroutine co in coroutines.ToArray()) if (!co.done && Ready(co)) Advance(co);
             Dispatch("LateUpdate");
+            DestroyQueued();
+            // Objects destroyed during the load (a duplicate singleton in its Awake) go before the next Start.
+            if (levelToLoad != null) { string name = levelToLoad; levelToLoad = null; LoadNow(name); DestroyQueued(); }
+        }
+
+        static void DestroyQueued()
+        {
             while (toDestroy.Count > 0)
             {
                 Object[] list = toDestroy.ToArray();
                 toDestroy.Clear();
                 foreach (Object o in list) DestroyNow(o);
             }
-            if (levelToLoad != null) { string name = levelToLoad; levelToLoad = null; LoadNow(name); }
         }
 
         static void Dispatch(string message)

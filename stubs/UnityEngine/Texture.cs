@@ -31,7 +31,7 @@ namespace UnityEngine
         public void Apply() { }
 
         // Used by Resources.Load for a .png: a blank texture of the size given in the PNG header (IHDR).
-        public static Texture2D FromPngFile(string path)
+        internal static Texture2D FromPngFile(string path)
         {
             byte[] head = new byte[24];
             using (var f = File.OpenRead(path)) f.ReadExactly(head, 0, 24);

@@ -54,8 +54,6 @@ public class WebServiceStandIn
         data = File.Exists(file) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(file), json) : new Data();
     }
 
-    public string BaseUrl { get; private set; }
-
     /// <summary>
     /// Listens on a free loopback port and returns the base URL (ending in "/").
     /// </summary>
@@ -65,15 +63,17 @@ public class WebServiceStandIn
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
             probe.Stop();
             listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Prefixes.Add(url);
             try
             {
                 listener.Start();
-                BaseUrl = "http://127.0.0.1:" + port + "/";
-                break;
+                Thread thread = new Thread(Serve);
+                thread.IsBackground = true;
+                thread.Start(listener);
+                return url;
             }
             catch (HttpListenerException)
             {
@@ -81,10 +81,6 @@ public class WebServiceStandIn
                 if (attempt >= 5) throw;
             }
         }
-        Thread thread = new Thread(Serve);
-        thread.IsBackground = true;
-        thread.Start(listener);
-        return BaseUrl;
     }
 
     public void Stop()

@@ -112,7 +112,8 @@ public class AccountTests : WorldTest
         DebugBypass();
         Submit("", "");
         Assert.True(Data.isUserLoggedIn && Data.isOfflineMode);
-        Assert.Equal("testuser", Data.currentPlayerProfile.skyGolfUserName);
+        PlayerProfilePanel panel = EngineHost.Spawn("UI Root/Main_UI/Profile", typeof(PlayerProfilePanel)).GetComponent<PlayerProfilePanel>();
+        Assert.Equal("TESTUSER", panel.userNameLabel.text);
     }
 
     [Fact]
@@ -126,9 +127,19 @@ public class AccountTests : WorldTest
         Assert.StartsWith("Username and password were invalid", Error);
         Submit("ANN", Password);
         Assert.True(Data.isUserLoggedIn && Data.isOfflineMode);
-        Assert.Equal("ann", Data.currentPlayerProfile.skyGolfUserName);
+        Assert.Equal("Ann", Data.currentPlayerProfile.firstName);
         Assert.Equal(1001, Data.currentPlayerProfile.customerID);
         Assert.True(Shown("UI Root/Main_UI"));
+    }
+
+    [Fact]
+    public void LogIn_TakesTheOfflinePathOnceTheServiceStopsAnswering()
+    {
+        WaitOnline();
+        service.Stop();
+        EngineHost.StepSeconds(NetworkInternetVerification.RecheckSeconds + 1);
+        Submit("ann", Password);
+        Assert.StartsWith("Username did not match", Error);
     }
 
     [Fact]

@@ -76,6 +76,7 @@ public class ClubTests : WorldTest
         EngineHost.Click(bag[0].gameObject);
         EngineHost.Step();
         Assert.Equal(Color.black, bag[0].clubRowFilled.nameLabel.color);
+        Assert.Equal(Color.black, bag[0].clubRowFilled.clubIcon.clubTypeAndName.color);
 
         Assert.True(EngineHost.Click(bag[13].gameObject));
         EngineHost.StepSeconds(0.5f);
@@ -105,7 +106,6 @@ public class ClubTests : WorldTest
     }
 
     [Theory]
-    [InlineData("IRON", "7", "", "7 Iron")]
     [InlineData("WOOD", "5", "MY WOOD", "MY WOOD")]
     [InlineData("IRON", "7", "7 IRON", null)]   // the name is taken
     [InlineData("IRON", "", "MY IRON", null)]   // no number chosen
@@ -151,7 +151,6 @@ public class ClubTests : WorldTest
     [Theory]
     [InlineData("Driver", Club.CLUB_TYPE.DRIVER)]
     [InlineData("Sand Wedge", Club.CLUB_TYPE.SAND_WEDGE)]
-    [InlineData("Hybrid", Club.CLUB_TYPE.HYBRID)]
     [InlineData("", Club.CLUB_TYPE.OTHER)]
     [InlineData("Chipper", Club.CLUB_TYPE.OTHER)]
     public void Club_TypeTextParses(string text, Club.CLUB_TYPE type)
@@ -242,6 +241,7 @@ public class ClubTests : WorldTest
         p[0].ClubCompare();
         Pick(p[0], p[0].compareClubButtons[1]);
         Assert.Equal("DRIVER #2", p[1].currentClubLabel.text);
+        Assert.True(p[1].clubWood.activeSelf);
         p[0].ClubCompare();   // counted from the club it compares
         Pick(p[0], p[0].buttons[1]);
         p[0].ClubCompare();

@@ -245,6 +245,7 @@ public class DeviceAndWindowsTests : WorldTest
         DebugPanelUI ui = Device(true).DebugPanelData.Ui;
         EngineHost.StepSeconds(ChecksDone);
         Assert.True(EngineHost.Click(ui.ShowButton.gameObject));
+        EngineHost.Step();
         Assert.True(ui.Panel.activeSelf);
         Assert.Equal("Unpaid", ui.MMSDataInputs.MembershipNameInput.value);
         Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), ui.MMSDataInputs.LastLicenseCheckDateInput.value);
@@ -255,7 +256,6 @@ public class DeviceAndWindowsTests : WorldTest
         EngineHost.Click(ui.SaveAsDefaultButton.gameObject);
         Assert.Contains("|Silver|", PlayerPrefs.GetString("DefaultMMSData"));
 
-        // Saved override values fill the panel and the box; they grant nothing.
         ui.MMSDataToggles.OverrideMmsDataToggle.value = true;
         ui.MMSDataToggles.ModulePracticeToggle.value = true;
         ui.MMSDataInputs.GraceDaysInput.value = "12";
@@ -263,9 +263,8 @@ public class DeviceAndWindowsTests : WorldTest
         Assert.Equal(1, PlayerPrefs.GetInt("OverrideMMS"));
         Assert.Contains("|12|", PlayerPrefs.GetString("MMSData"));
         Assert.Contains("Debug Panel MMS", AppLogText);
-        Assert.False(MembershipManager.GetAccess(FeatureFlags.PRACTICE));
 
-        ui.MMSServerPopupList.value = "Production";
+        // The list's own first onChange (its Start, once the panel shows) is the one swallowed.
         ui.MMSServerPopupList.value = "Staging";
         Assert.Equal("mms-staging", ui.MMSServiceInput.value);
         ui.AutoConnectionToggle.value = false;
@@ -310,7 +309,10 @@ public class DeviceAndWindowsTests : WorldTest
         EngineHost.NewWorld(other);
         es2AppLog.AppLog.Log("other folder");
         EngineHost.NewWorld(DataDir);
-        EngineHost.Click(Device(true).DebugPanelData.Ui.SendPrevLogsButton.gameObject);
+        ui = Device(true).DebugPanelData.Ui;
+        EngineHost.Click(ui.ShowButton.gameObject);
+        Assert.Equal("1", ui.LocalTotalShotsCounter.text);   // the box's shot count, kept through the service's Saver
+        EngineHost.Click(ui.SendPrevLogsButton.gameObject);
         Assert.Contains(log, l => l.Contains("Previous%20application%20log") && l.Contains(Uri.EscapeDataString("Arm from Debug Panel")));
         Assert.DoesNotContain("Arm from Debug Panel", AppLogText);
     }

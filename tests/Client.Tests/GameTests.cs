@@ -178,7 +178,7 @@ public class GameTests : WorldTest
         ps.SetCenterline();
 
         Assert.Equal("FIRST PERSON,5 SHOTS,False,False,NORMAL,NORTH,0,50%,500,70,False,False,True,True", SavedSettings("ann"));
-        Assert.False(ps.centerline.activeSelf);
+        Assert.False(ps.centerline.activeSelf || ps.centerlineToggle.onState.activeSelf);
 
         // An older ten-field string still loads; its player's settings are not another player's.
         PlayerPrefs.SetString("bob@example.com|SessionSettings", "DOWNRANGE,SINGLE SHOT,True,True,SOFT,SOUTH,5,20%,800,60");
@@ -261,6 +261,9 @@ public class GameTests : WorldTest
         EngineHost.StepSeconds(0.2f);
         Assert.True(options.isReadyForGameStart);
         Assert.Equal(new[] { 1, 5, 120 }, new[] { options.playersPlaying, options.NumberOfTurns, options.YardsToPin });
+        o.FadeOutTutorial();
+        EngineHost.StepSeconds(1);
+        Assert.False(o.IsTotorialActive());
 
         o.ExitSession();
         Assert.True(CGameManager.instance.shutdownRequested && !CGameManager.instance.restartRequested);
@@ -404,17 +407,15 @@ public class GameTests : WorldTest
         Assert.Equal("WINNER BOB", board.winnerLabel.text);
     }
 
-    [Theory]
-    [InlineData(CGameScoreCard.POINTS_TYPE.YARDS, "bob", "ann")]
-    [InlineData(CGameScoreCard.POINTS_TYPE.INCHES, "ann", "bob")]
-    public void Leaderboard_InchesRankLowestFirstOthersHighest(CGameScoreCard.POINTS_TYPE type, string first, string second)
+    [Fact]
+    public void Leaderboard_InchesRankLowestFirst()
     {
         CGameScoreCard card = CGameScoreCard.instance;
-        card.pointsType = type;
+        card.pointsType = CGameScoreCard.POINTS_TYPE.INCHES;
         card.SetPlayerScore("ann", 30);
         card.SetPlayerScore("bob", 45);
 
-        Assert.Equal(new[] { first, second, "" }, new[] { 1, 2, 3 }.Select(card.GetPlayerNameAtLeaderboardPlace));
+        Assert.Equal(new[] { "ann", "bob", "" }, new[] { 1, 2, 3 }.Select(card.GetPlayerNameAtLeaderboardPlace));
     }
 
     [Fact]

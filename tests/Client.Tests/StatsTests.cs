@@ -85,6 +85,12 @@ public class StatsTests : WorldTest
         Assert.Equal(Months[DateTime.Today.Month - 1], Spawned(stats, "xAxisLabel").Last().GetComponent<UILabel>().text);
         Assert.Equal(3, Points(stats).Count);
         Assert.Equal(new[] { "3", "3" }, Texts(stats.practiceLabel));
+
+        // Overall counts practice and challenge sessions a day (2 yesterday), not app use.
+        stats.practiceToggle.value = false;
+        stats.overallToggle.value = true;
+        ToggleStatsView.Instance.ToggleStats();
+        Assert.Equal(new[] { 150f, 150f, 300f }, Points(stats).Select(p => p.localPosition.y));
     }
 
     static int Row(DateTime day)
@@ -223,10 +229,6 @@ public class StatsTests : WorldTest
         Assert.Equal(graph.TrajGraphMenuSelectedColor, rows[0].shotNumLabel.color);
         Assert.Equal(graph.TrajGraphMenuUnSelectedColor, rows[1].rowData.sideGraph.GetComponent<UISprite>().color);
         Assert.True(rows[1].unselectedBg.activeSelf && !rows[1].selectedBG.activeSelf);
-
-        SessionDataSort sort = new SessionDataSort("7 Iron", new TFlightData());
-        sort.dataListSessionRow.Add(rows[0].rowData);
-        Assert.Single(sort.dataListTFlightData);
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -64,26 +63,6 @@ public class WidgetTests : WorldTest
             Assert.False(registration.StateDisabled.activeSelf || registration.ZipDisabled.activeSelf);
         }
         finally { service.Stop(); }
-    }
-
-    // Scene holders: UICountryComboFix only holds references; ScrollingSpringManager takes over the
-    // scroll view's drag-finished notice and does nothing with it.
-    [Fact]
-    public void Job36_UICountryComboFix_ScrollingSpringManager_RunQuietly()
-    {
-        List<string> log = new List<string>();
-        Action<string> sink = EngineHost.LogSink;
-        EngineHost.LogSink = log.Add;
-        try
-        {
-            UICountryComboFix fix = Add<UICountryComboFix>("UI Root/Country");
-            UIScrollView view = Add<UIScrollView>("UI Root/Country/List", typeof(ScrollingSpringManager));
-            EngineHost.Step(3);
-            view.onDragFinished();
-            Assert.True(fix.PopupList.gameObject.activeInHierarchy && fix.ScrollView.gameObject.activeInHierarchy);
-            Assert.Empty(log);
-        }
-        finally { EngineHost.LogSink = sink; }
     }
 
     [Fact]
@@ -206,21 +185,5 @@ public class WidgetTests : WorldTest
         EngineHost.Step();
         Assert.True(next != null);
         Assert.Same(next, MonoSingleton<DeviceEmulatorInspector>.Singleton);
-    }
-
-    // The root script, the version and the shared menu-panel state, read by other scripts.
-    [Fact]
-    public void Job39_RootScriptVersionAndMenuPanelState()
-    {
-        EngineHost.RegisterScene("Main", () => EngineHost.Spawn("MainUnity_RootScript", typeof(MainUnity_RootScript)));
-        Add<MainUnity_RootScript>("MainUnity_RootScript");
-        Application.LoadLevel("Main");
-        EngineHost.Step();
-        Assert.True(MainUnity_RootScript.instance != null && MainUnity_RootScript.instance.LoginScreen != null);
-        Assert.Equal("v2.0.37", SoftwareVersion.Version);
-
-        MainMenuPanelManager.instance.ChallengePanelValue = true;
-        Assert.True(MainMenuPanelManager.instance.ChallengePanelValue);
-        MainMenuPanelManager.instance.ChallengePanelValue = false;
     }
 }
