@@ -196,12 +196,24 @@ public class DeviceAndWindowsTests : WorldTest
         Assert.Equal("Oops!", window.Ui.Header.text);
         Assert.False(window.Ui.ActionButton.gameObject.activeSelf);
 
+        // The SDK's firmware-upgrade events, as the service receives them.
         window.Hide();
+        FirmwareEvent("OnFWUpgradeStarting");
+        Assert.StartsWith("UPDATING FIRMWARE", window.Ui.Text.text);
+        FirmwareEvent("OnFWUpgradeEnding");
+        Assert.False(window.Ui.Root.activeSelf);
+
         window.Show(ErrorWarningCodes.BatteryLow);
         Assert.Equal("LOW BATTERY", window.Ui.Header.text);
         Assert.Equal("OK", window.Ui.ButtonText.text);
         Assert.True(EngineHost.Click(window.Ui.ActionButton.gameObject));
         Assert.False(window.Ui.Root.activeSelf);
+    }
+
+    static void FirmwareEvent(string handler)
+    {
+        typeof(Service).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Service.Instance, null);
+        EngineHost.Step(1);
     }
 
     [Fact]
