@@ -112,17 +112,23 @@ public class CommandConsole
         return go.GetComponent(type) ?? throw new ArgumentException(path + " has no " + typeName);
     }
 
-    void Set(string path, string memberPath, string value)
+    /// <summary>
+    /// "Type.member.member.last": the object that holds the last member, its type, and that name.
+    /// </summary>
+    static object Walk(string path, string memberPath, out Type type, out string last)
     {
         string[] parts = memberPath.Split('.');
-        object target = Target(path, parts[0], out Type type);
+        object target = Target(path, parts[0], out type);
         for (int i = 1; i < parts.Length - 1; i++)
-        {
             target = GetMember(target, type, parts[i]);
-            type = Guard(target.GetType());
-        }
-        string last = parts[parts.Length - 1];
         type = Guard(target?.GetType() ?? type);
+        last = parts[parts.Length - 1];
+        return target;
+    }
+
+    void Set(string path, string memberPath, string value)
+    {
+        object target = Walk(path, memberPath, out Type type, out string last);
         FieldInfo field = FindField(type, last);
         if (field != null)
             field.SetValue(target, Convert(value, field.FieldType));
@@ -138,16 +144,9 @@ public class CommandConsole
 
     void Call(string path, string typeAndMethod, string[] args)
     {
-        string[] parts = typeAndMethod.Split('.');
-        object target = Target(path, parts[0], out Type type);
-        for (int i = 1; i < parts.Length - 1; i++)
-        {
-            target = GetMember(target, type, parts[i]);
-            type = Guard(target.GetType());
-        }
-        string name = parts[parts.Length - 1];
+        object target = Walk(path, typeAndMethod, out Type type, out string name);
         MethodInfo method = null;
-        for (Type t = target?.GetType() ?? type; t != null && method == null; t = t.BaseType)
+        for (Type t = type; t != null && method == null; t = t.BaseType)
             method = t.GetMethods(Members | BindingFlags.DeclaredOnly).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length && (m.IsPublic || !m.IsStatic));
         if (method == null && args.Length == 0)
         {
@@ -199,7 +198,7 @@ public class CommandConsole
 
     static object GetMember(object target, Type type, string name)
     {
-        type = target?.GetType() ?? type;
+        type = Guard(target?.GetType() ?? type);
         FieldInfo field = FindField(type, name);
         if (field != null)
             return field.GetValue(target);
