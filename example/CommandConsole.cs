@@ -128,18 +128,38 @@ public class CommandConsole
 
     void Set(string path, string memberPath, string value)
     {
-        object target = Walk(path, memberPath, out Type type, out string last);
-        FieldInfo field = FindField(type, last);
-        if (field != null)
-            field.SetValue(target, Convert(value, field.FieldType));
-        else
-        {
-            PropertyInfo property = FindProperty(type, last);
-            if (property == null)
-                throw new ArgumentException(type.Name + " has no " + last);
-            property.SetValue(target, Convert(value, property.PropertyType));
-        }
+        string[] parts = memberPath.Split('.');
+        object target = Target(path, parts[0], out Type type);
+        SetAlong(target, type, parts, 1, value);
         output("set " + path + " " + memberPath + " = " + value);
+    }
+
+    /// <summary>
+    /// Sets the member path from parts[i] on; a struct on the way is changed as a copy, so it is
+    /// written back to the member that holds it.
+    /// </summary>
+    static void SetAlong(object target, Type type, string[] parts, int i, string value)
+    {
+        type = Guard(target?.GetType() ?? type);
+        FieldInfo field = FindField(type, parts[i]);
+        PropertyInfo property = field == null ? FindProperty(type, parts[i]) : null;
+        if (field == null && property == null)
+            throw new ArgumentException(type.Name + " has no " + parts[i]);
+        Type memberType = field != null ? field.FieldType : property.PropertyType;
+        object member;
+        if (i < parts.Length - 1)
+        {
+            member = field != null ? field.GetValue(target) : property.GetValue(target);
+            SetAlong(member, memberType, parts, i + 1, value);
+            if (!memberType.IsValueType)
+                return;
+        }
+        else
+            member = Convert(value, memberType);
+        if (field != null)
+            field.SetValue(target, member);
+        else
+            property.SetValue(target, member);
     }
 
     void Call(string path, string typeAndMethod, string[] args)
@@ -211,13 +231,13 @@ public class CommandConsole
     static object Convert(string value, Type type)
     {
         Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericArguments().Length == 1 ? type.GetGenericArguments()[0] : null;
-        if (element != null && type.IsAssignableFrom(element.MakeArrayType()))
+        if (element != null && (type.IsAssignableFrom(element.MakeArrayType()) || type == typeof(List<>).MakeGenericType(element)))
         {
             string[] items = value.Split(',', StringSplitOptions.RemoveEmptyEntries);
             Array array = Array.CreateInstance(element, items.Length);
             for (int i = 0; i < items.Length; i++)
                 array.SetValue(Convert(items[i], element), i);
-            return array;
+            return type.IsInstanceOfType(array) ? array : Activator.CreateInstance(type, array);
         }
         if (type == typeof(Vector3))
         {

@@ -101,7 +101,7 @@ namespace DalviRel.Security.Win
             if (_mmsTimer > 0f && (_mmsTimer -= deltaTime) <= 1e-4f)
             {
                 _mmsTimer = 0f;
-                Send("mms:" + MmsServer.Answer().Pack());
+                Send("mms");
             }
             int ping;
             if (IsConnected && !BoxIsOn)
@@ -257,10 +257,8 @@ namespace DalviRel.Security.Win
                     Log("disconnected");
                     if (_onDisconnected != null) _onDisconnected();
                     break;
-                case "mms":
-                    MMSData record = new MMSData();
-                    record.UnpackFromString(arg);
-                    CurrentDeviceMMSData = record;
+                case "mms": // the record is the MMS server's own answer, whatever the message carries
+                    CurrentDeviceMMSData = MmsServer.Answer();
                     isMMSDataReady = true;
                     if (_svc.OnMMSDataReady != null) _svc.OnMMSDataReady();
                     _licenceTimer = CheckSeconds;

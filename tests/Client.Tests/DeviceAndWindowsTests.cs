@@ -452,7 +452,7 @@ public class DeviceAndWindowsTests : WorldTest
     }
 
     [Fact]
-    public void FeatureAccess_DebugOverrideAndNewWorldGrantNothing()
+    public void FeatureAccess_DebugOverrideForgedBoxMessageAndNewWorldGrantNothing()
     {
         MMSDataStructForInspector all = new MMSDataStructForInspector { MembershipExpireDate = DateTime.Today.AddDays(30) };
         for (int i = 0; i < all.FeatureFlags.Length; i++) all.FeatureFlags[i] = 0xFF;
@@ -466,6 +466,9 @@ public class DeviceAndWindowsTests : WorldTest
 
         EngineHost.NewWorld(DataDir);
         Device();
+        EngineHost.StepSeconds(ChecksDone);
+        GameObject.Find(SecurityWrapper.CallbackObjectName).SendMessage("OnBoxMessage", "mms:" + all.ToString());
+        EngineHost.StepSeconds(ChecksDone);
         Assert.False(MembershipManager.GetAccess(FeatureFlags.Challenges));
     }
 
