@@ -161,6 +161,8 @@ public class UIData : MonoSingleton<UIData>
             mMainInformationWindowData.Ui.Root = mainInformationWindow;
             // The button is new on each build, so += attaches exactly one handler per window.
             UIEventListener.Get(mMainInformationWindowData.Ui.ActionButton.gameObject).onClick += mMainInformationWindowData.onClick;
+            // The data object outlives scene loads: hidden with the new window, its Update shows again what the state calls for.
+            mMainInformationWindowData.Hide();
 
             // The licence and MMS checks show and close their notices here. The data object
             // outlives scene loads, so -= before += keeps one handler.

@@ -8,18 +8,18 @@ public class UIHUDPanelRightAnchor : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// Only practice games toggle this panel; other modes leave its active state unchanged.
+		// Only practice games toggle this panel's content (its children, so this Update keeps running); other modes leave it unchanged.
 		if(CGameManager.instance.currentGameType==CGameManager.GAME_RULES_TYPE.PRACTICE)
 		{
 			if(practiceMenu.gameObject.activeInHierarchy)
 			{
 				isAllowedVisible=false;
-				gameObject.SetActive(isAllowedVisible);
+				NGUITools.SetActiveChildren(gameObject, isAllowedVisible);
 			}
 			else
 			{
 				isAllowedVisible=true;
-				gameObject.SetActive(isAllowedVisible);
+				NGUITools.SetActiveChildren(gameObject, isAllowedVisible);
 			}
 
 		}

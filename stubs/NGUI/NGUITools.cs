@@ -20,6 +20,12 @@ public static class NGUITools
         go.SetActive(state);
     }
 
+    // Sets each child of go active or inactive; go itself stays as it is.
+    public static void SetActiveChildren(GameObject go, bool state)
+    {
+        for (int i = 0; i < go.transform.childCount; i++) go.transform.GetChild(i).gameObject.SetActive(state);
+    }
+
     // Instantiates the prefab under parent with zero local position and rotation and unit scale; null without a prefab.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {

@@ -195,6 +195,10 @@ public class DeviceAndWindowsTests : WorldTest
         Assert.True(window.Ui.Root.activeSelf);
         Assert.Equal("Oops!", window.Ui.Header.text);
         Assert.False(window.Ui.ActionButton.gameObject.activeSelf);
+        Application.LoadLevel("Profile"); // the notice shows again in the new scene's window
+        EngineHost.Step(2);
+        Assert.True(window.Ui.Root.activeSelf);
+        Assert.Equal("Oops!", window.Ui.Header.text);
 
         // The SDK's firmware-upgrade events, as the service receives them.
         window.Hide();

@@ -454,6 +454,7 @@ public class GameTests : WorldTest
         center.dashedObjOrig.transform.localScale = new Vector3(1, 2, 1);
         UIHUDPanelRightAnchor anchor = Add<UIHUDPanelRightAnchor>("Game/HUD/RightAnchor");
         anchor.practiceMenu = Add<PauseMenu>("Game/HUD/PauseMenu");
+        GameObject content = Child(anchor.gameObject, "ShotData");
         TargetPracticePreShotInerrupt interrupt = Add<TargetPracticePreShotInerrupt>("Game/HUD/PlayerName");
         GameObject ball = new GameObject("Ball");
         ball.AddComponent<Renderer>();
@@ -485,6 +486,9 @@ public class GameTests : WorldTest
         UnityEngine.Object.Destroy(ball);
         EngineHost.Step(2); // destroyed at the end of the first frame
         Assert.False(tag.gameObject.activeSelf);
-        Assert.False(anchor.gameObject.activeSelf); // the pause menu is open
+        Assert.False(content.activeSelf); // the pause menu is open
+        anchor.practiceMenu.gameObject.SetActive(false);
+        EngineHost.Step();
+        Assert.True(content.activeSelf);
     }
 }
