@@ -1,7 +1,6 @@
-// Stand-in for NGUI's UIPanel (no rendering): the panel's alpha.
+// Stand-in for NGUI's UIPanel (no rendering): a component the scripts refer to, with nothing to draw.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-    public float alpha = 1f;
 }

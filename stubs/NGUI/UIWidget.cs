@@ -6,10 +6,4 @@ public class UIWidget : MonoBehaviour
     public int width = 100;
     public int height = 100;
     public Color color = Color.white;
-
-    public float alpha
-    {
-        get { return color.a; }
-        set { Color c = color; c.a = value; color = c; }
-    }
 }

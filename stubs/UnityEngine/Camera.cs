@@ -5,8 +5,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float aspect => (float)Screen.width / Screen.height;
 
         // The first enabled camera on an active object.
@@ -30,12 +28,6 @@ namespace UnityEngine
             float halfHeight = (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0) * p.z;
             float halfWidth = halfHeight * aspect;
             return new Vector3(0.5f + 0.5f * p.x / halfWidth, 0.5f + 0.5f * p.y / halfHeight, p.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
     }
 }

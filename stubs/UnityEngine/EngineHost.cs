@@ -86,8 +86,5 @@ namespace UnityEngine
         public static IEnumerable<GameObject> SceneObjects() => Engine.SceneObjects();
 
         public static void SetResourceText(string path, string text) => Resources.SetText(path, text);
-
-        // OnApplicationPause(paused) to every active behaviour; sent only when the host calls this.
-        public static void ApplicationPause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
     }
 }

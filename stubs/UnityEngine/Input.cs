@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public bool isEnabledByUser => false;
         public LocationServiceStatus status => LocationServiceStatus.Stopped;
-        public LocationInfo lastData => default(LocationInfo);
         public void Start() { }
         public void Stop() { }
     }
@@ -20,9 +19,5 @@ namespace UnityEngine
 
     public struct LocationInfo
     {
-        public float latitude { get; }
-        public float longitude { get; }
-        public float altitude { get; }
-        public double timestamp { get; }
     }
 }

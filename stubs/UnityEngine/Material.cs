@@ -20,7 +20,5 @@ namespace UnityEngine
 
         public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
         public void SetTextureScale(string propertyName, Vector2 scale) => scales[propertyName] = scale;
-        public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out var v) ? v : new Vector2(0f, 0f);
-        public Vector2 GetTextureScale(string propertyName) => scales.TryGetValue(propertyName, out var v) ? v : new Vector2(1f, 1f);
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         {
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
         }
 
         static Store cache;
@@ -32,22 +31,18 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) =>
-            Prefs.Strings.ContainsKey(key) || Prefs.Ints.ContainsKey(key) || Prefs.Floats.ContainsKey(key);
+            Prefs.Strings.ContainsKey(key) || Prefs.Ints.ContainsKey(key);
 
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Prefs.Strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Prefs.Ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Prefs.Floats.TryGetValue(key, out var v) ? v : defaultValue;
 
         // A key holds one value of one type, as in Unity: setting it drops any other-typed value.
         public static void SetString(string key, string value) { Remove(key); Prefs.Strings[key] = value; Save(); }
         public static void SetInt(string key, int value) { Remove(key); Prefs.Ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); Prefs.Floats[key] = value; Save(); }
 
         public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { cache = new Store(); Save(); }
 
         public static void Save()
         {
@@ -59,7 +54,6 @@ namespace UnityEngine
         {
             Prefs.Strings.Remove(key);
             Prefs.Ints.Remove(key);
-            Prefs.Floats.Remove(key);
         }
     }
 }

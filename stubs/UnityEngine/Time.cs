@@ -6,6 +6,5 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float deltaTime => EngineHost.FrameTime;
-        public static float fixedDeltaTime => EngineHost.FrameTime;
     }
 }

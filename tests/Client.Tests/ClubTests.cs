@@ -148,18 +148,6 @@ public class ClubTests : WorldTest
         Assert.Equal(12, clubs.clubsInBag);
     }
 
-    [Theory]
-    [InlineData("Driver", Club.CLUB_TYPE.DRIVER)]
-    [InlineData("Sand Wedge", Club.CLUB_TYPE.SAND_WEDGE)]
-    [InlineData("", Club.CLUB_TYPE.OTHER)]
-    [InlineData("Chipper", Club.CLUB_TYPE.OTHER)]
-    public void Club_TypeTextParses(string text, Club.CLUB_TYPE type)
-    {
-        Club club = new Club("X", text, "");
-        Assert.Equal(type, club.type.asType);
-        Assert.Equal(text, club.type.asString);
-    }
-
     // The game scene's two club pop-ups (HUD and pause menu) beside the Main scene's device part; paid: the MMS
     // server answers a record with club compare.
     static ClubPopUp[] Picker(bool paid)

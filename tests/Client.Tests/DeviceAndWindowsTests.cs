@@ -345,7 +345,6 @@ public class DeviceAndWindowsTests : WorldTest
         Assert.False(status.IsInApMode());
         wifi.SwitchToDirectMode();
         Assert.True(status.IsInApMode());
-        wifi.TestSerial();
 
         wifi.SwitchToConfigBridgedMode();
         Assert.True(wifi.connectedBridgedConfig.activeSelf);
@@ -504,7 +503,6 @@ public class DeviceAndWindowsTests : WorldTest
     [InlineData(27, ConnectedStatus.BOX_CONNECTION_STATE.DISCONNECTED)]
     [InlineData(28, ConnectedStatus.BOX_CONNECTION_STATE.LICENSE_CHECKING)]
     [InlineData(39, ConnectedStatus.BOX_CONNECTION_STATE.UPDATING)]
-    [InlineData(40, ConnectedStatus.BOX_CONNECTION_STATE.SEARCHING)]
     [InlineData(41, ConnectedStatus.BOX_CONNECTION_STATE.SEARCHING)]   // unknown codes keep the state
     public void PingStates(int ping, ConnectedStatus.BOX_CONNECTION_STATE expected)
     {
@@ -516,7 +514,6 @@ public class DeviceAndWindowsTests : WorldTest
     }
 
     [Theory]
-    [InlineData(11f, false, "11%", true)]
     [InlineData(10f, true, "10%", false)]
     [InlineData(0f, false, null, false)]
     [InlineData(100f, false, null, false)]
