@@ -71,8 +71,6 @@ namespace UnityEngine
             return d >= 359.9999f || Math.Abs(d) < 1e-4f ? 0f : d;
         }
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;

@@ -11,15 +11,12 @@ namespace UnityEngine
     {
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
         {
-            this.deviceName = deviceName;
             width = requestedWidth;
             height = requestedHeight;
         }
 
-        public string deviceName { get; }
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
 
         public Color[] GetPixels()
         {
