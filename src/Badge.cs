@@ -96,7 +96,7 @@ public class Badge : MonoBehaviour
         texture.mainTexture = t;
 
         // Unlocking the same badge twice stores it twice under new indices.
-        Save("player@example.com", (int)b.badge);
+        Save(Email, (int)b.badge);
 
         
     }

@@ -32,7 +32,7 @@ public class ClubAddPanel : MonoBehaviour {
 
 	public void Init() {
 		typeList.value = ironString;
-		SetToNA();
+		SetClubNumbersItems();
 		nameInput.value = string.Empty;
 	}
 
@@ -43,14 +43,15 @@ public class ClubAddPanel : MonoBehaviour {
 		// with no match gives an empty string.
 		clubType = ConverStringToValue(typeList.value);
 
-		// If either the number or the type is empty, the panel stays open and nothing is saved.
-		if (clubNumber == string.Empty || clubType == string.Empty) {
+		// If the type is empty, or no number is chosen where the list offers numbers, the panel
+		// stays open and nothing is saved.
+		if ((clubNumber == string.Empty && numberList.collider.enabled) || clubType == string.Empty) {
 			return;
 		}
 
 		if (clubName == string.Empty) {
-			// A number of "7" with type "Iron" gives the name "7 Iron".
-			clubName = clubNumber +" "+ clubType;
+			// A number of "7" with type "Iron" gives the name "7 Iron"; a wedge is named "Wedge".
+			clubName = (clubNumber +" "+ clubType).Trim();
 		}
 		Club club = new Club(clubName, clubType, clubNumber);
 		ClubManager.instance.AddClubToCollection(club);

@@ -147,8 +147,8 @@ public class ClubPopUp : MonoBehaviour {
 		SetClubIcon(type,name);
 		
 		ClubPopUpManager.instance.SetClub(name,type);
-		// oldType changes only while it is not OTHER.
-		if(oldType != Club.CLUB_TYPE.OTHER)
+		// oldType keeps the last type that is not OTHER.
+		if(type != Club.CLUB_TYPE.OTHER)
 		{
 			oldType = type;
 		}

@@ -156,6 +156,7 @@ public class ClubRow_Manager : MonoBehaviour
 		Initialize();
 		
 		clubRowFilled.gameObject.SetActive(false);
+		myBagState = ROW_MYBAG_SUBSTATE.EMPTY;
 	
 		
 		SetWhichBG();

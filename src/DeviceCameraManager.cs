@@ -32,6 +32,7 @@ public class DeviceCameraManager : MonoBehaviour {
         snap.Apply();
 
         CamTexture.Stop();
+        Destroy(CamTexture);
 
         return snap;
     }

@@ -65,8 +65,8 @@ public class MainInformationWindowData
 		}
 		else 
 		{
-			// Closes only the firmware notice: _reconnecting is set nowhere else, so the
-			// licence-failure notice stays up.
+			// Closes only the firmware notice: _reconnecting is set nowhere else and every Hide
+			// clears it, so the licence-failure notice stays up.
 			if (Security.SecurityWrapperService.Instance.IsDeviceConnected && Security.SecurityWrapperService.Wrapper.isMMSDataReady && _reconnecting && !Security.SecurityWrapperService.Instance.IsFWUpgrading)
 			{
 				Hide();
@@ -115,6 +115,7 @@ public class MainInformationWindowData
 	public void Hide()
 	{
 		_isHidden = true;
+		_reconnecting = false;
 		Ui.Root.SetActive(false);
 		Ui.Origin.position = Vector3.zero;
 	}

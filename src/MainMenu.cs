@@ -35,7 +35,7 @@ public class MainMenu : MonoBehaviour
 		SetGrayingOutForFeatureButtons();
 	}
 	
-	void OnDestroy()
+	void OnDisable()
 	{
 		MembershipManager.OnMMSUpdated -= SetGrayingOutForFeatureButtons;
 	}

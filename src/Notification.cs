@@ -43,8 +43,8 @@ public class Notification : MonoBehaviour {
 
 
     /// <summary>
-    /// Text and read flag go under the new index before the total is updated, so the total never
-    /// points at an index that has not been written.
+    /// Text, read flag and date go under the new index before the total is updated, so the total
+    /// never points at an index that has not been written.
     /// </summary>
     public void Save(NotificationData message)
     {
@@ -62,6 +62,7 @@ public class Notification : MonoBehaviour {
 
         ES2.Save(message.NotificationText, Email + "Notification" + totalNotifications);
         ES2.Save(message.IsRead, Email + "IsRead" + totalNotifications);
+        ES2.Save(message.DateReceived.ToString("o"), Email + "DateReceived" + totalNotifications);
         ES2.Save(totalNotifications, Email + "TotalNotifications");
 
     }
@@ -97,8 +98,6 @@ public class Notification : MonoBehaviour {
                     
                 }
 
-                // No DateReceived key is ever written by Save, so this branch runs only for data
-                // stored some other way; otherwise DateReceived stays at its default.
                 if (ES2.Exists(Email+"DateReceived"+i))
                 {
                     string s = ES2.Load<string>(Email + "DateReceived" + i);

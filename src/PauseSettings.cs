@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System;
 
 /// <summary>
-/// Pause-menu settings panel. In practice mode with a player profile, every setter writes all
-/// settings to PlayerPrefs as one comma-separated string. Initialize reads that string back once.
+/// Pause-menu settings panel. In practice mode with a player profile, every setter after Initialize
+/// writes all settings to PlayerPrefs as one comma-separated string. Initialize reads that string
+/// back once.
 /// </summary>
 public class PauseSettings : MonoBehaviour
 {
@@ -192,8 +193,8 @@ public class PauseSettings : MonoBehaviour
         windSpeedDefaultValue = windSpeedMenu.value;
         humidityDefaultValue = humidityMenu.value;
 
-        // Each step leaves its popup on the first item the membership still allows, replacing the
-        // camera, tracer and conditions values set above, and then applies it.
+        // Each step keeps the camera, tracer and conditions values set above while the membership
+        // still allows them, else moves to the first allowed item, and then applies it.
         SetMembershipFlags();
 
         SetCamera();
@@ -203,6 +204,7 @@ public class PauseSettings : MonoBehaviour
         SetWindDirection();
         SetHumidity();
         TogglePin();
+        savingSessionSettingsToPlayerPrefsIsEnabled = true;
     }
 
     void TryLoadSessionSettingsFromPlayerPrefs()
@@ -250,8 +252,8 @@ public class PauseSettings : MonoBehaviour
                 windSpeedDefaultValue = plObjects[6];
                 humidityDefaultValue = plObjects[7];
                 altitudeDefaultValue = plObjects[8];
-                // Field 9 goes straight into the input, and SetTemp below parses it, so it must be
-                // a number.
+                // Field 9 goes straight into the input, and SetTemp below applies it if it is a
+                // number.
                 tempInput.value = plObjects[9]; // Setting the value in the Label, Default.
 
                 // Hand, spin and distance are kept as text for the first UI callback of each
@@ -300,13 +302,14 @@ public class PauseSettings : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from every setter. Writes only in practice mode with a current profile, the same
-    /// condition the loader checks.
+    /// Called from every setter. Writes only once Initialize has loaded and applied the settings,
+    /// and only in practice mode with a current profile, the same condition the loader checks.
     /// </summary>
     void SaveSessionSettingsToPlayerPrefsIfEnabled()
     {
         Debug.Log("SaveSessionSettingsToPlayerPrefsIfEnabled");
-        if (ApplicationDataManager.instance.currentPlayerProfile != null &&
+        if (savingSessionSettingsToPlayerPrefsIsEnabled &&
+            ApplicationDataManager.instance.currentPlayerProfile != null &&
             CGameManager.instance.currentGameType == CGameManager.GAME_RULES_TYPE.PRACTICE)
         {
             string plObject = string.Empty;
@@ -373,7 +376,7 @@ public class PauseSettings : MonoBehaviour
         // default branch.
         if (popUp.items.Count > 0)
         {
-            popUp.value = popUp.items[0];
+            popUp.value = popUp.items.Contains(popUp.value) ? popUp.value : popUp.items[0];
         }
         else
         {
@@ -391,7 +394,7 @@ public class PauseSettings : MonoBehaviour
         // An empty value makes SetTracers choose NONE.
         if (popUp.items.Count > 0)
         {
-            popUp.value = popUp.items[0];
+            popUp.value = popUp.items.Contains(popUp.value) ? popUp.value : popUp.items[0];
         }
         else
         {
@@ -408,7 +411,7 @@ public class PauseSettings : MonoBehaviour
 
         if (popUp.items.Count > 0)
         {
-            popUp.value = popUp.items[0];
+            popUp.value = popUp.items.Contains(popUp.value) ? popUp.value : popUp.items[0];
         }
         else
         {
@@ -557,10 +560,14 @@ public class PauseSettings : MonoBehaviour
         SaveSessionSettingsToPlayerPrefsIfEnabled();
         if (MembershipManager.GetAccess(DalviRel.Security.FeatureFlags.AltitudeSettings))
         {
-            // float.Parse throws on empty or non-numeric text and follows the current culture's
+            // Empty or non-numeric text is not applied; parsing follows the current culture's
             // decimal separator.
-            WeatherManager.instance.SetAltitude(float.Parse(altitudeInput.value));
-            altitudeDefaultValue = altitudeInput.value;
+            float altitude;
+            if (float.TryParse(altitudeInput.value, out altitude))
+            {
+                WeatherManager.instance.SetAltitude(altitude);
+                altitudeDefaultValue = altitudeInput.value;
+            }
         }
         else
         {
@@ -576,8 +583,12 @@ public class PauseSettings : MonoBehaviour
     public void SetTemp()
     {
         SaveSessionSettingsToPlayerPrefsIfEnabled();
-        // Same parsing rule as altitude. A stored field 9 that is not a number throws here.
-        WeatherManager.instance.SetTemp(float.Parse(tempInput.value));
+        // Same parsing rule as altitude, so a stored field 9 that is not a number is not applied.
+        float temp;
+        if (float.TryParse(tempInput.value, out temp))
+        {
+            WeatherManager.instance.SetTemp(temp);
+        }
     }
 
     public void SetAlignment()
@@ -661,6 +672,7 @@ public class PauseSettings : MonoBehaviour
         {
             bool tempB;
             _ = bool.TryParse(HandToggleLoadedValue, out tempB);
+            HandToggleLoadedValue = string.Empty;
             if (tempB == false)
             {
                 UIToggle.GetNonActiveToggle(leftHandToggle.group).value = true;
@@ -669,7 +681,6 @@ public class PauseSettings : MonoBehaviour
             {
                 leftHandToggle.value = tempB;
             }
-            HandToggleLoadedValue = string.Empty;
         }
         else
         {

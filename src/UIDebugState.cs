@@ -21,6 +21,7 @@ public class UIDebugState : MonoBehaviour
 			{
 				StartTrigger = false;
 				timer = 0;
+				MakeVisible = !MakeVisible;
 				for(int i = 0; i < DebugElements.Length; ++i)
 					DebugElements[i].SetActive(MakeVisible);
 			}
@@ -30,9 +31,6 @@ public class UIDebugState : MonoBehaviour
 	public void OnPress()
 	{
 		StartTrigger	= true;
-		// This flips on every press, even a cancelled one, so a short tap inverts what the next
-		// long hold does.
-		MakeVisible		= !MakeVisible;
 		timer			= 0;
 		Debug.Log("Press");
 	}

@@ -26,7 +26,7 @@ public class UIPopupItem : MonoBehaviour
     /// </summary>
     public void OnChange()
     {        
-        SelectionText.text = Label.text;
+        SelectionText.text = Label.text.Replace("\r", string.Empty);
         ScrollView.SetActive(false);
         UIRegistration.Instance().CountryValueChange(SelectionText.text);
     }

@@ -220,6 +220,10 @@ public class UI_Options : MonoBehaviour {
 	
 	private void UpdatePlayerHandednessArray() {
 		
+		for(int i = 0; i < _playerHandedness.Count; i++) {
+			_playerHandedness[i] = false;
+		}
+		
 		if(ApplicationDataManager.instance != null) {
 			
 			if(ApplicationDataManager.instance.GetPlayerHandednessIsLefty()) {
@@ -229,8 +233,7 @@ public class UI_Options : MonoBehaviour {
 			}
 		}
 		
-		// Only sets true; a slot marked left earlier stays left even if its toggle is switched
-		// back.
+		// Slots were cleared above, so a toggle switched back to right makes its player right.
 		for(int i = 0; i < handednessToggles.Length; i++) {
 			
 			if(handednessToggles[i].toggleState == Toggle.STATE.LEFT) {

@@ -46,6 +46,9 @@ public class UI_PlayAgain : MonoBehaviour {
 	}
 	
 	public void Awake() {
+		// UI_PlayAgainManager may call this by hand before Unity does at the first activation;
+		// only the first call hides the panel.
+		if (_instance == this) return;
 		// Deactivating here triggers OnDisable, re-enabling the toggle objects.
 		_instance = this;
 		transform.gameObject.SetActive(false);

@@ -44,7 +44,8 @@ public class ClubTests : WorldTest
 
     static void AddClub(ClubAddPanel panel, string type, string number, string name)
     {
-        panel.typeList.value = type;
+        if (type != null) panel.typeList.value = type;
+        Assert.Contains(number, panel.numberList.items);   // the choices the panel offers
         panel.numberList.value = number;
         panel.nameInput.value = name;
         panel.Submit();
@@ -103,10 +104,22 @@ public class ClubTests : WorldTest
 
         Row("PUTTER").EquipClub();
         Assert.Equal(14, ClubManager.instance.clubsInBag);
+
+        // A bag row that showed a club and is then emptied asks for the add panel.
+        ui.SwapToMyBagScreen();
+        ui.addPanel.GetComponent<SlideInAndOut>().SlideOut();
+        EngineHost.StepSeconds(0.5f);
+        Assert.False(ui.addPanel.GetComponent<SlideInAndOut>().isVisible);
+        Rows()[0].SetStateEmpty();
+        EngineHost.Click(Rows()[0].gameObject);
+        EngineHost.StepSeconds(0.5f);
+        Assert.True(ui.addPanel.GetComponent<SlideInAndOut>().isVisible);
     }
 
     [Theory]
     [InlineData("WOOD", "5", "MY WOOD", "MY WOOD")]
+    [InlineData(null, "7", "", "7 Iron")]       // the type the panel opens on
+    [InlineData("WEDGE", "", "", "Wedge")]      // wedges carry no number
     [InlineData("IRON", "7", "7 IRON", null)]   // the name is taken
     [InlineData("IRON", "", "MY IRON", null)]   // no number chosen
     public void AddPanel_NamesAndRefusals(string type, string number, string name, string added)

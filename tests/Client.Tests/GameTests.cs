@@ -158,8 +158,9 @@ public class GameTests : WorldTest
         Assert.True(ps.leftHandToggle.value);
         Assert.False(ps.spinToggle.value);
         Assert.True(NumericDisplays.instance.spinAxisDials.activeSelf);
-        // The camera menu opens on the first allowed view; Reset returns to the player's saved one.
-        Assert.Equal("FIRST PERSON", ps.cameraAngleMenu.value);
+        // The camera menu opens on the player's saved view while the membership allows it.
+        Assert.Equal("45 DEGREE", ps.cameraAngleMenu.value);
+        ps.cameraAngleMenu.value = "DYNAMIC";
         ps.Reset();
         Assert.Equal("45 DEGREE", ps.cameraAngleMenu.value);
         Assert.Equal("45 DEGREE", ps.cameraAngleMenu.GetComponentInChildren<UILabel>().text);
@@ -179,6 +180,14 @@ public class GameTests : WorldTest
 
         Assert.Equal("FIRST PERSON,5 SHOTS,False,False,NORMAL,NORTH,0,50%,500,70,False,False,True,True", SavedSettings("ann"));
         Assert.False(ps.centerline.activeSelf || ps.centerlineToggle.onState.activeSelf);
+
+        // Cleared or unreadable fields are not applied.
+        ps.SetTemp();
+        ps.tempInput.value = "";
+        ps.SetTemp();
+        ps.altitudeInput.value = "high";
+        ps.SetAltitude();
+        Assert.Equal(new object[] { 70f, 500f }, new object[] { WeatherManager.instance.temperature, WeatherManager.instance.altitude });
 
         // An older ten-field string still loads; its player's settings are not another player's.
         PlayerPrefs.SetString("bob@example.com|SessionSettings", "DOWNRANGE,SINGLE SHOT,True,True,SOFT,SOUTH,5,20%,800,60");
@@ -295,6 +304,11 @@ public class GameTests : WorldTest
         o.PreviousPage();
         Assert.True(o.handnessPanel.activeSelf);
 
+        o.handednessToggles[2].SwapState();   // back to right
+        o.NextPage();
+        Assert.False(o.GetPlayerHandedness(3));
+        o.PreviousPage();
+
         o.SetUpLongDrive(3, 3);
         Assert.Equal(4, options.playersPlaying);
         Assert.Equal(GameTypeLongDrive.LONGDRIVE_DIFFICULTY.HARD, options.DifficultyLongDrive);
@@ -382,9 +396,13 @@ public class GameTests : WorldTest
     public void Job32_PlayAgainPromptAndWinner()
     {
         GameObject hud = new GameObject("HudPanel");
-        UI_PlayAgain prompt = Add<UI_PlayAgain>("Game/Panel_UI_PlayAgain");
-        prompt.toggleObjects = new[] { hud };
-        Add<UILabel>("Game/Panel_UI_PlayAgain/Label_WinnerName_PG");
+        EngineHost.BuildScene(() =>   // the prompt is saved inactive in the scene
+        {
+            UI_PlayAgain prompt = Add<UI_PlayAgain>("Game/Panel_UI_PlayAgain");
+            prompt.toggleObjects = new[] { hud };
+            Add<UILabel>("Game/Panel_UI_PlayAgain/Label_WinnerName_PG");
+            prompt.gameObject.SetActive(false);
+        });
         UI_PlayAgainManager playAgain = UI_PlayAgainManager.instance;
 
         playAgain.winnerName = "BOB";

@@ -52,7 +52,7 @@ public class WidgetTests : WorldTest
             UILabel shared = Add<UILabel>("UI Root/SelectionText");
             GameObject list = EngineHost.Spawn("UI Root/Scroll View");
             UIPopupItem item = Add<UIPopupItem>("UI Root/Scroll View/Item");
-            item.Label.text = "United States of America";
+            item.Label.text = "United States of America\r";   // the list's lines end in a carriage return
             EngineHost.Step();
 
             item.OnChange();
